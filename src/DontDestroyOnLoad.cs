@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps its GameObject alive across scene loads.
+/// </summary>
+public class DontDestroyOnLoad : MonoBehaviour
+{
+
+    //------------------------------------------------------------------------------
+    private void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class RotateObject : MonoBehaviour {
+
+	public string Instructions = "Zeros = Start Rotation";
+	public float RotationTime = 3f;
+	public Vector3 RotateFrom;
+	public Vector3 RotateTo;
+	
+	private float _timer;
+
+	// Use this for initialization
+	void Start(){
+		// A zero vector keeps the rotation set in the scene.
+		if (RotateFrom != Vector3.zero) {
+			transform.rotation = new Quaternion (RotateFrom.x, RotateFrom.y, RotateFrom.z, 0f); 
+		}
+	}
+	
+	void Update () {
+		// RotateTo is used as a world point to face, not as an angle.
+		Vector3 _relativePos = RotateTo - transform.position;
+		// Step in radians per frame; with RotationTime 3, that is 0.045 rad/s.
+		float gamma = RotationTime * 0.015f * Time.deltaTime;
+		if(RotationTime > _timer){
+			Vector3 targetPosition  = Vector3.RotateTowards(transform.forward, _relativePos, gamma, 0f);
+            Debug.DrawRay(transform.position, targetPosition, Color.red);
+			transform.rotation = Quaternion.LookRotation(targetPosition);
+			_timer += Time.deltaTime;
+		} else if(_timer >= RotationTime){
+			// After the timer runs out, the object turns up to 1 radian per frame toward the
+			// point.
+			transform.rotation = Quaternion.LookRotation(Vector3.RotateTowards(transform.forward, _relativePos, 1f, 0f));
+		}
+    }
+}
