@@ -74,12 +74,12 @@ public class Movement : MonoBehaviour
 		{
 			turnLeft();
 		}
-		// The speed drops back to regSpeed on any step where AButton is released.
+		// The speed drops back to regSpeed on any step where neither AButton nor S is held.
 		if (Input.GetAxis("AButton") != 0)
 		{
 			speedUp();
 		}
-		else if (Input.GetAxis("AButton") == 0)
+		else if (!Input.GetKey(KeyCode.S))
 		{
 			slowDown();
 		}

@@ -17,6 +17,7 @@ public class PlayerHealth : MonoBehaviour, IDamageable
     [SerializeField]
     private AudioClip _playerHitSound;
     private AudioSource _playerAudioSource;
+    private bool _invulnerable;
 
     //------------------------------------------------------------------------------
     private void Awake()
@@ -48,6 +49,11 @@ public class PlayerHealth : MonoBehaviour, IDamageable
     //------------------------------------------------------------------------------
     public void TakeDamage(int damage, Vector3 hitPoint)
     {
+        if (_invulnerable)
+        {
+            return;
+        }
+
         _playerAudioSource.PlayOneShot(_playerHitSound);
         // Health is not clamped, so the text can read negative.
         _health -= damage;
@@ -58,6 +64,38 @@ public class PlayerHealth : MonoBehaviour, IDamageable
         {
             Die();
         }
+    }
+
+    //------------------------------------------------------------------------------
+    public void SetHealth(float health)
+    {
+        _health = (int)health;
+        UpdateHealthText();
+    }
+
+    //------------------------------------------------------------------------------
+    /// <summary>
+    /// While on, TakeDamage changes nothing.
+    /// </summary>
+    public void SetInvuln(bool invulnerable)
+    {
+        _invulnerable = invulnerable;
+    }
+
+    //------------------------------------------------------------------------------
+    /// <summary>
+    /// Dies once that many seconds of game time have passed.
+    /// </summary>
+    public void StartKillTimer(float seconds)
+    {
+        StartCoroutine(KillTimer(seconds));
+    }
+
+    //------------------------------------------------------------------------------
+    private IEnumerator KillTimer(float seconds)
+    {
+        yield return new WaitForSeconds(seconds);
+        Die();
     }
 
     //------------------------------------------------------------------------------

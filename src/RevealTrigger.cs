@@ -20,6 +20,8 @@ public class RevealTrigger : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-	
+		if (Trigger) {
+			act_mat.Change = true;
+		}
 	}
 }

@@ -57,7 +57,7 @@ public class ShooterProjectile : MonoBehaviour
             return;
 
         wasUsed = true;
-        player.DoDamage(damage);
+        player.TakeDamage((int)damage, transform.position);
         DestroyProjectile();
     }
 

@@ -14,6 +14,7 @@ public class UploadPlayerScore : MonoBehaviour
 
     private int _playerScore;
 
+    [SerializeField]
     private string _baseURL = "https://scores.example/submitHighscore";
     private string _apiKey = "YOUR_API_KEY";
     private string _playerName = "NoName";
