@@ -36,6 +36,13 @@ public abstract class Scene
         return component;
     }
 
+    protected static GameObject Prefab(string tag)
+    {
+        GameObject prefab = Make(tag, tag: tag);
+        prefab.SetActive(false);
+        return prefab;
+    }
+
     protected static BoxCollider Box(GameObject go, bool trigger = false, float size = 1)
     {
         return Add<BoxCollider>(go, ("isTrigger", trigger), ("size", Vector3.one * size));
@@ -49,6 +56,27 @@ public abstract class Scene
         Host.Step();
         Host.Release(button);
         Host.Step();
+    }
+
+    protected static PlayerHealth Player(out Text text)
+    {
+        GameObject player = Make("Player", tag: "Player");
+        Box(player);
+        player.AddComponent<Rigidbody>().isKinematic = true;
+        player.AddComponent<AudioSource>();
+        text = Ui<Text>();
+        return Add<PlayerHealth>(player, ("_playerHealthText", text), ("_playerDamageEffect", new GameObject("Damage")));
+    }
+
+    /// <summary>
+    /// Steps frames until done, at most frames of them.
+    /// </summary>
+    protected static void StepUntil(Func<bool> done, int frames = 1000)
+    {
+        for (int i = 0; i < frames && !done(); i++)
+        {
+            Host.Step();
+        }
     }
 
     protected static GameManager Manager(GameObject gameOverPanel = null)
