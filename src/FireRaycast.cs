@@ -99,8 +99,8 @@ public class FireRaycast : MonoBehaviour
         }
         else
         {
-            // A miss draws the tracer 50 units out, matching the default range.
-            targetPoint = ray.GetPoint(50);
+            // A miss draws the tracer out to the range.
+            targetPoint = ray.GetPoint(range);
         }
 
         lineRenderer.SetPosition(0, gunEnd.position);

@@ -15,6 +15,12 @@ public class Movement : MonoBehaviour
 	public AudioSource biteSound;
     public SonarWave sonar;
 
+	// Key and button edges last one frame, which may have no physics step, so Update keeps them
+	// for the next one.
+	private bool sReleased;
+	private bool bPressed;
+	private bool wasMoving;
+
 	float maxSpeed;
 
     public const float regSpeed = 2.5f;
@@ -27,6 +33,14 @@ public class Movement : MonoBehaviour
 		myRigidbody = myTransform.GetComponent<Rigidbody>();
 
 		maxSpeed = regSpeed;
+	}
+
+	void Update()
+	{
+		sReleased |= Input.GetKeyUp(KeyCode.S);
+		// The B press that starts the flight sends no pulse.
+		bPressed |= Input.GetButtonDown("B_Button") && wasMoving;
+		wasMoving = canMove;
 	}
 
 	void FixedUpdate()
@@ -47,11 +61,13 @@ public class Movement : MonoBehaviour
 			{
 				canMove = true;
 			}
-			else if (Input.GetKeyUp(KeyCode.S))
+			else if (sReleased)
 			{
 				canMove = true;
 			}
         }		
+		sReleased = false;
+		bPressed = false;
 	}
 
 	private void xboxControls()
@@ -83,7 +99,7 @@ public class Movement : MonoBehaviour
 		{
 			slowDown();
 		}
-		if (Input.GetButtonDown("B_Button"))
+		if (bPressed)
 		{
 			sonar.EmitSonar();
 		}
@@ -126,7 +142,7 @@ public class Movement : MonoBehaviour
 		{
 			speedUp();
 		}
-        else if (Input.GetKeyUp(KeyCode.S))
+        else if (sReleased)
         {
             sonar.EmitSonar();
         }

@@ -13,7 +13,7 @@ public class RotateObject : MonoBehaviour {
 	void Start(){
 		// A zero vector keeps the rotation set in the scene.
 		if (RotateFrom != Vector3.zero) {
-			transform.rotation = new Quaternion (RotateFrom.x, RotateFrom.y, RotateFrom.z, 0f); 
+			transform.rotation = Quaternion.Euler (RotateFrom);
 		}
 	}
 	

@@ -7,7 +7,7 @@ public class StunTrigger : MonoBehaviour
 
     void OnTriggerEnter (Collider other)
     {
-        if (other.CompareTag("Player"))
+        if (enabled && other.CompareTag("Player"))
             StunPlayer(other.GetComponent<PlayerHealth>());
     }
 

@@ -13,6 +13,8 @@ public class TranslateObject : MonoBehaviour {
 	void Start () {
 		if (MoveFrom != Vector3.zero) {
 			transform.position = MoveFrom;
+		} else {
+			MoveFrom = transform.position;
 		}
 	}
 

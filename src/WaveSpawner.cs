@@ -90,9 +90,8 @@ public class WaveSpawner : MonoBehaviour
     {
         // Example: 25 × 1.2 = 30 enemies next wave.
         spawnAmount = (int)(spawnAmount * waveMultiplier);
-        // The int cast drops fractions: 2 × 1.2 = 2.4 becomes 2, so rate grows only once the
-        // product reaches the next whole number.
-        spawnRate = (int)(spawnRate * waveMultiplier);
+        // Example: a rate of 2 becomes 2.4.
+        spawnRate = spawnRate * waveMultiplier;
         waveCountdown = timeBetweenWaves;
         state = SpawnState.Countdown;
         currentWave++;

@@ -53,7 +53,7 @@ namespace UnityEngine
             Call("LateUpdate");
             foreach (var camera in Live<Camera>().Where(c => c.enabled))
             {
-                SendEnabled(camera.gameObject, "OnRenderImage", new RenderTexture(), new RenderTexture());
+                SendTo(camera.gameObject, true, "OnRenderImage", new RenderTexture(), new RenderTexture());
             }
             foreach (var destroy in destroys.Where(d => d.due <= now + 1e-6).ToList())
             {
@@ -111,9 +111,12 @@ namespace UnityEngine
             }
         }
 
-        internal static void SendEnabled(GameObject go, string message, params object[] args)
+        /// <summary>
+        /// Sends the message to the object's behaviours, the disabled ones too unless enabledOnly.
+        /// </summary>
+        internal static void SendTo(GameObject go, bool enabledOnly, string message, params object[] args)
         {
-            foreach (var behaviour in go.components.OfType<Behaviour>().Where(b => b.enabled).ToList())
+            foreach (var behaviour in go.components.OfType<Behaviour>().Where(b => b.enabled || !enabledOnly).ToList())
             {
                 if (go.activeInHierarchy && Object.Alive(behaviour))
                 {

@@ -179,10 +179,13 @@ namespace UnityEngine
             return aMin.x <= bMax.x && bMin.x <= aMax.x && aMin.y <= bMax.y && bMin.y <= aMax.y && aMin.z <= bMax.z && bMin.z <= aMax.z;
         }
 
+        /// <summary>
+        /// As in the engine, trigger and collision messages reach disabled behaviours too.
+        /// </summary>
         static void Notify(Collider a, Collider b, string message)
         {
-            Engine.SendEnabled(a.gameObject, message, b);
-            Engine.SendEnabled(b.gameObject, message, a);
+            Engine.SendTo(a.gameObject, false, message, b);
+            Engine.SendTo(b.gameObject, false, message, a);
         }
     }
 }

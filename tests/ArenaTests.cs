@@ -452,9 +452,11 @@ public class ArenaTests : Scene
         water.AddComponent<MeshFilter>().mesh = mesh;
         water.AddComponent<LowPolyWater>();
         GameObject turner = Make("Turner");
-        turner.AddComponent<RotateObject>().RotateTo = new Vector3(10, 0, 0);
+        RotateObject turning = turner.AddComponent<RotateObject>();
+        turning.RotateTo = new Vector3(10, 0, 0);
+        turning.RotateFrom = new Vector3(0, 45, 0);
         TranslateObject mover = Make("Mover").AddComponent<TranslateObject>();
-        mover.MoveFrom = new Vector3(1, 0, 0);
+        mover.transform.position = new Vector3(1, 0, 0);
         mover.MoveTo = new Vector3(0, 0, 2);
         mover.MovementTime = 1;
         Animator flying = Make("Model", Make("Bat").transform).AddComponent<Animator>();
@@ -477,6 +479,8 @@ public class ArenaTests : Scene
         Assert.Equal(18.3f, panels.LeftDoorPanel.transform.position.x);
         Assert.Equal("Fly", flying.state);
         Assert.InRange(flying.normalizedTime, 0, 11);
+        Assert.Equal(0.71f, turner.transform.forward.x, 2);
+        Assert.True(mover.transform.position.x > 0.9f);
         visitor.transform.position = Vector3.zero;
         Host.Step(45);
         Assert.Equal(1, pickup.transform.forward.x, 3);

@@ -108,7 +108,11 @@ public class BatCaveTests : Scene
         Host.Press("S");
         Host.Step(2);
         Assert.Equal(5, body.velocity.z);
+        // A frame with no physics step, as when the frame rate is above the physics rate.
+        Time.timeScale = 0;
         Host.Release("S");
+        Host.Step();
+        Time.timeScale = 1;
         Host.Step(2);
         Assert.Equal(2.5f, body.velocity.z);
         Assert.Equal(2, bat.sonar.hunger.m_currentStamina);
