@@ -43,7 +43,7 @@ public class FillableBarView : MonoBehaviour
 		{
 			// Casts before dividing so integer division does not truncate, e.g. 3/4 gives 0.75
 			// rather than 0.
-			SetBar((float)value / (float)maxValue);
+			SetBar((float)value / maxValue);
 		}
 		else
 		{

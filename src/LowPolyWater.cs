@@ -36,7 +36,7 @@ public class LowPolyWater : MonoBehaviour
         {
             // PingPong bounces between 0 and randomTimes[i], so each vertex height stays within
             // that range.
-            vertices[i].y = 1f * Mathf.PingPong(Time.time * speed, randomTimes[i]);
+            vertices[i].y = Mathf.PingPong(Time.time * speed, randomTimes[i]);
             i += 1;
         }
         mesh.vertices = vertices;

@@ -30,7 +30,7 @@ public class Shooter : MonoBehaviour
     void FireShot ()
     {
         // Parents the shot under this shooter so projectiles share its hierarchy.
-        var shot = Instantiate<ShooterProjectile>(GetRandomPrefab(), transform);
+        var shot = Instantiate(GetRandomPrefab(), transform);
         shot.transform.position = GetRandomStartPos();
         // Aims at where the player is at firing time; the projectile does not track afterwards.
         shot.Fire(player.transform.position - shot.transform.position);

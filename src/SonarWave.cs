@@ -79,10 +79,7 @@ public class SonarWave : MonoBehaviour
         if (sonarState == 2)
         {
             // Lerp  aperture
-            float apertureT = dofComponent.aperture;
-            apertureT = Mathf.Lerp(apertureT, 1, 1);
-
-            dofComponent.aperture = apertureT;
+            dofComponent.aperture = Mathf.Lerp(dofComponent.aperture, 1, 1);
         }
 
 

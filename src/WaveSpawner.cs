@@ -127,7 +127,7 @@ public class WaveSpawner : MonoBehaviour
         {
             // Boss prefab for the last currentWave spawns: with 25 enemies in wave 1, only i = 24
             // is a boss.
-            bool spawnBoss = (i + currentWave) >= spawnAmount ? true : false;
+            bool spawnBoss = (i + currentWave) >= spawnAmount;
             SpawnPrefab(spawnBoss);
             // Example: a rate of 2 spawns one enemy per second.
             yield return new WaitForSeconds(2f / spawnRate);
@@ -152,5 +152,5 @@ public class WaveSpawner : MonoBehaviour
         {
             prefabToSpawn = spawnPrefabs[0];
         }
-        GameObject spawnedEnemy = Instantiate(prefabToSpawn, spawnLocation, Quaternion.identity);}
+        Instantiate(prefabToSpawn, spawnLocation, Quaternion.identity);}
 }
