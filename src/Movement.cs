@@ -7,7 +7,7 @@ public class Movement : MonoBehaviour
 	private Rigidbody myRigidbody;
 	private Transform myTransform;
 
-	private float speed = 2.5f;
+	private float speed = regSpeed;
 	private float rotAmt = 2;
     private bool canMove;
 
