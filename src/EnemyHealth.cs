@@ -17,7 +17,7 @@ public class EnemyHealth : MonoBehaviour, IDamageable
 
     private NavMeshAgent _navMeshAgent;
 
-    MeshRenderer[] _meshRenderer;
+    MeshRenderer[] _meshRenderers;
     int _currentHealth;
     float _healthPercentage; 
 
@@ -40,7 +40,7 @@ public class EnemyHealth : MonoBehaviour, IDamageable
     private void Awake()
     {
         // Every child mesh is tinted, so a multi-part model changes colour as a whole.
-        _meshRenderer = GetComponentsInChildren<MeshRenderer>();
+        _meshRenderers = GetComponentsInChildren<MeshRenderer>();
         _navMeshAgent = GetComponent<NavMeshAgent>();
     }
 
@@ -49,9 +49,9 @@ public class EnemyHealth : MonoBehaviour, IDamageable
     {
         _currentHealth = _health;
 
-        for (int i = 0; i < _meshRenderer.Length; i++)
+        for (int i = 0; i < _meshRenderers.Length; i++)
         {
-            _meshRenderer[i].material.color = _startingColor;
+            _meshRenderers[i].material.color = _startingColor;
         }
     }
 
@@ -84,10 +84,10 @@ public class EnemyHealth : MonoBehaviour, IDamageable
         // Example: 10 health with 7 left gives 0.7, so the colour is 30% of the way to
         // _damageColor; at 0 or below it is full or past.
         _healthPercentage = (float)_currentHealth / _health;
-        for (int i = 0; i < _meshRenderer.Length; i++)
+        for (int i = 0; i < _meshRenderers.Length; i++)
         {
 
-            _meshRenderer[i].material.color = Color.Lerp(_startingColor, _damageColor, 1 - _healthPercentage);
+            _meshRenderers[i].material.color = Color.Lerp(_startingColor, _damageColor, 1 - _healthPercentage);
         }
     }
 

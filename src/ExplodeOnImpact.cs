@@ -50,29 +50,29 @@ public class ExplodeOnImpact : MonoBehaviour
         if (_explode)
         {
             // Layer 0 as a bit mask: 1 << 0 = 1, so only colliders on that layer are hit.
-            const int layerMask = 0;
-            const int bitMask = (1 << layerMask);
-            var sphereCollider = Physics.OverlapSphere(transform.position, _blastRadius, bitMask);
+            const int layer = 0;
+            const int bitMask = (1 << layer);
+            var hitColliders = Physics.OverlapSphere(transform.position, _blastRadius, bitMask);
 
             IDamageable damageable = null;
             GameObject objectToDamage = null;
 
-            for (int i = 0; i < sphereCollider.Length; i++)
+            for (int i = 0; i < hitColliders.Length; i++)
             {
                 // The player's IDamageable sits on the collider's own object; for others it is
                 // looked up on a parent and the damaged object is taken as the collider's direct
                 // parent.
-                if (sphereCollider[i].tag == "Player")
+                if (hitColliders[i].tag == "Player")
                 {
-                    damageable = sphereCollider[i].GetComponent<IDamageable>();
-                    objectToDamage = sphereCollider[i].gameObject;
+                    damageable = hitColliders[i].GetComponent<IDamageable>();
+                    objectToDamage = hitColliders[i].gameObject;
                 }
                 else
                 {
-                    damageable = sphereCollider[i].GetComponentInParent<IDamageable>();
+                    damageable = hitColliders[i].GetComponentInParent<IDamageable>();
                     if(damageable != null)
                     {
-                        objectToDamage = sphereCollider[i].transform.parent.gameObject;
+                        objectToDamage = hitColliders[i].transform.parent.gameObject;
                     }
                 }
 

@@ -68,15 +68,15 @@ public class FireRaycast : MonoBehaviour
     //------------------------------------------------------------------------------
     private void Fire()
     {
-        const int layerMask = 0;
+        const int layer = 0;
         // 1 << 0 = 1: the ray hits only layer 0.
-        const int bitMask = (1 << layerMask);
+        const int bitMask = (1 << layer);
 
         RaycastHit hit;
         // The ray starts at the screen centre on the camera, so hits match the crosshair rather
         // than the barrel.
-        Vector3 raySpawnOffset = fpsCam.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 0));
-        var ray = new Ray(raySpawnOffset, fpsCam.transform.forward);
+        Vector3 rayOrigin = fpsCam.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 0));
+        var ray = new Ray(rayOrigin, fpsCam.transform.forward);
         nextFireTime = Time.time + fireRate;
 
         if (Physics.Raycast(ray, out hit, range, bitMask))

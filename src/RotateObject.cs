@@ -19,18 +19,18 @@ public class RotateObject : MonoBehaviour {
 	
 	void Update () {
 		// RotateTo is used as a world point to face, not as an angle.
-		Vector3 _relativePos = RotateTo - transform.position;
+		Vector3 relativePos = RotateTo - transform.position;
 		// Step in radians per frame; with RotationTime 3, that is 0.045 rad/s.
-		float gamma = RotationTime * 0.015f * Time.deltaTime;
+		float step = RotationTime * 0.015f * Time.deltaTime;
 		if(RotationTime > _timer){
-			Vector3 targetPosition  = Vector3.RotateTowards(transform.forward, _relativePos, gamma, 0f);
-            Debug.DrawRay(transform.position, targetPosition, Color.red);
-			transform.rotation = Quaternion.LookRotation(targetPosition);
+			Vector3 newDirection  = Vector3.RotateTowards(transform.forward, relativePos, step, 0f);
+            Debug.DrawRay(transform.position, newDirection, Color.red);
+			transform.rotation = Quaternion.LookRotation(newDirection);
 			_timer += Time.deltaTime;
 		} else if(_timer >= RotationTime){
 			// After the timer runs out, the object turns up to 1 radian per frame toward the
 			// point.
-			transform.rotation = Quaternion.LookRotation(Vector3.RotateTowards(transform.forward, _relativePos, 1f, 0f));
+			transform.rotation = Quaternion.LookRotation(Vector3.RotateTowards(transform.forward, relativePos, 1f, 0f));
 		}
     }
 }
