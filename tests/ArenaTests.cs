@@ -69,7 +69,7 @@ public class ArenaTests : Scene
 
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job1_PrimaryFireDamagesPushesAndDrawsTheTracer()
+    public void PrimaryFireDamagesPushesAndDrawsTheTracer()
     {
         Manager();
         GameObject enemy = Enemy(2, new Vector3(0, 0, 10));
@@ -105,7 +105,7 @@ public class ArenaTests : Scene
     }
 
     [Fact]
-    public void Job2_SecondaryFireLaunchesAProjectileTowardTheCrosshair()
+    public void SecondaryFireLaunchesAProjectileTowardTheCrosshair()
     {
         GameObject gun = Gun();
 
@@ -118,7 +118,7 @@ public class ArenaTests : Scene
 
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job3_GrenadeDamagesAndPushesEachDamageableInTheBlastOnce()
+    public void GrenadeDamagesAndPushesEachDamageableInTheBlastOnce()
     {
         GameObject view = Make("Camera");
         view.AddComponent<CameraShake>();
@@ -152,7 +152,7 @@ public class ArenaTests : Scene
 
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job4_EnemyChasesStopsAndAttacksThePlayerInRange()
+    public void EnemyChasesStopsAndAttacksThePlayerInRange()
     {
         Player(out Text text);
         Animator animator = Chaser(out NavMeshAgent agent);
@@ -188,7 +188,7 @@ public class ArenaTests : Scene
 
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job5_EnemyHitReactsAndDeathScoresAndRemovesIt()
+    public void EnemyHitReactsAndDeathScoresAndRemovesIt()
     {
         GameManager manager = Manager();
         GameObject enemy = Enemy(2, new Vector3(0, 0, 5));
@@ -215,7 +215,7 @@ public class ArenaTests : Scene
     }
 
     [Fact]
-    public void Job6_PlayerDamageShowsEffectsAndDeathEndsTheGame()
+    public void PlayerDamageShowsEffectsAndDeathEndsTheGame()
     {
         GameObject panel = Prefab("Game Over");
         GameManager manager = Manager(panel);
@@ -244,7 +244,7 @@ public class ArenaTests : Scene
 
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job7_PropShowsParticlesPerHitIgnoresNegativeDamageAndGoesAtZero()
+    public void PropShowsParticlesPerHitIgnoresNegativeDamageAndGoesAtZero()
     {
         GameObject prop = Make("Prop");
         PropHealth health = Add<PropHealth>(prop, ("_hitParticles", Prefab("Hit")), ("_health", 2));
@@ -261,7 +261,7 @@ public class ArenaTests : Scene
     }
 
     [Fact]
-    public void Job8_TestCubeTurnsRedWhenHitAndFadesBackTowardWhite()
+    public void TestCubeTurnsRedWhenHitAndFadesBackTowardWhite()
     {
         GameObject cube = Make("Cube");
         MeshRenderer mesh = cube.AddComponent<MeshRenderer>();
@@ -276,7 +276,7 @@ public class ArenaTests : Scene
 
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job9_WavesSpawnAtThePointsWithBossesLastAndGrow()
+    public void WavesSpawnAtThePointsWithBossesLastAndGrow()
     {
         GameObject spawner = Make("Spawner");
         Make("Point", spawner.transform).transform.position = new Vector3(5, 0, 0);
@@ -302,7 +302,7 @@ public class ArenaTests : Scene
     }
 
     [Fact]
-    public void Job10_EscapeTogglesPauseUntilThePlayerIsDead()
+    public void EscapeTogglesPauseUntilThePlayerIsDead()
     {
         GameManager manager = Manager();
         FirstPersonController controller = Make("Player", tag: "Player").AddComponent<FirstPersonController>();
@@ -330,7 +330,7 @@ public class ArenaTests : Scene
 
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job11_ScoreUploadShowsTheErrorThenRecordsOnTheScoreboard()
+    public void ScoreUploadShowsTheErrorThenRecordsOnTheScoreboard()
     {
         Manager().AddScore(7);
         Text name = Ui<Text>();
@@ -353,7 +353,7 @@ public class ArenaTests : Scene
     }
 
     [Fact]
-    public void Job12_CameraShakesWithinItsMagnitudeThenEasesBack()
+    public void CameraShakesWithinItsMagnitudeThenEasesBack()
     {
         GameObject view = Make("Camera");
         CameraShake shake = view.AddComponent<CameraShake>();
@@ -381,7 +381,7 @@ public class ArenaTests : Scene
 
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job13_ScenesChangeByButtonKeyAndLevelEnd()
+    public void ScenesChangeByButtonKeyAndLevelEnd()
     {
         GameObject menu = Make("Menu");
         Object.DontDestroyOnLoad(menu);
@@ -417,7 +417,7 @@ public class ArenaTests : Scene
     }
 
     [Fact]
-    public void Job14_MusicAndKeptObjectsOutliveLoadsAndTimedObjectsGo()
+    public void MusicAndKeptObjectsOutliveLoadsAndTimedObjectsGo()
     {
         MusicManager music = Make("Music").AddComponent<MusicManager>();
         GameObject kept = Make("Kept");
@@ -441,7 +441,7 @@ public class ArenaTests : Scene
 
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job15_PropsSpinSweepWaveTurnMoveAnimateVanishAndOpen()
+    public void PropsSpinSweepWaveTurnMoveAnimateVanishAndOpen()
     {
         GameObject pickup = Make("Pickup");
         Add<PickupItem>(pickup, ("_rotationSpeed", 90f));
@@ -501,7 +501,7 @@ public class ArenaTests : Scene
 
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job16_BarSplitsItsAnchorsAndShowsAnEmptyBarForZeroMax()
+    public void BarSplitsItsAnchorsAndShowsAnEmptyBarForZeroMax()
     {
         FillableBarView bar = Bar(FillableBarView.FillType.LeftToRight, out Image empty, out Image filled);
 
@@ -538,7 +538,7 @@ public class ArenaTests : Scene
 
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job17_PainOverlayFollowsCappedDamageAndDecays()
+    public void PainOverlayFollowsCappedDamageAndDecays()
     {
         Image image = Ui<Image>();
         PainFader fader = Make("Pain").AddComponent<PainFader>();
@@ -554,7 +554,7 @@ public class ArenaTests : Scene
     }
 
     [Fact]
-    public void Job18_EveryFrameIsBlittedThroughOneInvertingMaterial()
+    public void EveryFrameIsBlittedThroughOneInvertingMaterial()
     {
         GameObject view = Make("Camera");
         view.AddComponent<Camera>();

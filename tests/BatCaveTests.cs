@@ -61,7 +61,7 @@ public class BatCaveTests : Scene
 
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job19_StartInputHidesTheMenuAndShowsTheCrosshair()
+    public void StartInputHidesTheMenuAndShowsTheCrosshair()
     {
         Menu Title()
         {
@@ -87,7 +87,7 @@ public class BatCaveTests : Scene
     }
 
     [Fact]
-    public void Job20_BatStaysStillUntilStartedThenFliesSteersAndHears()
+    public void BatStaysStillUntilStartedThenFliesSteersAndHears()
     {
         Movement bat = Bat().GetComponentInParent<Movement>();
         Rigidbody body = bat.GetComponent<Rigidbody>();
@@ -128,7 +128,7 @@ public class BatCaveTests : Scene
 
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job21_SonarChargesStaminaFocusesOutGrowsItsTriggerAndResets()
+    public void SonarChargesStaminaFocusesOutGrowsItsTriggerAndResets()
     {
         SonarWave sonar = Bat();
         Host.Step();
@@ -163,7 +163,7 @@ public class BatCaveTests : Scene
     }
 
     [Fact]
-    public void Job22_TheGrowingSonarRevealsInsects()
+    public void TheGrowingSonarRevealsInsects()
     {
         Bat();
         GameObject fly = Fly(new Vector3(0, 0, 10));
@@ -180,7 +180,7 @@ public class BatCaveTests : Scene
 
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job23_EatingAFlyRestoresStaminaUpToThreeAndRemovesTheFly()
+    public void EatingAFlyRestoresStaminaUpToThreeAndRemovesTheFly()
     {
         HungerSystem hunger = Bat().hunger;
         GameObject fly = Fly(new Vector3(0, 0, 3));
@@ -204,7 +204,7 @@ public class BatCaveTests : Scene
     }
 
     [Fact]
-    public void Job24_ShadowSitsBelowThePlayerAndTheCrosshairFollowsTheDistance()
+    public void ShadowSitsBelowThePlayerAndTheCrosshairFollowsTheDistance()
     {
         Make("Player", tag: "Player").transform.position = Vector3.up * 5;
         Box(Make("Floor"));
@@ -223,7 +223,7 @@ public class BatCaveTests : Scene
     }
 
     [Fact]
-    public void Job25_HealthPulseWrapsFollowsHealthAndLoadsDeathBelowNine()
+    public void HealthPulseWrapsFollowsHealthAndLoadsDeathBelowNine()
     {
         GameObject player = Make("Player", tag: "Player");
         player.AddComponent<AudioSource>();

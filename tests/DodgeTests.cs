@@ -7,7 +7,7 @@ public class DodgeTests : Scene
 {
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job29_StunSetsHealthBlocksDamageAndKillsOnce()
+    public void StunSetsHealthBlocksDamageAndKillsOnce()
     {
         GameManager manager = Manager();
         PlayerHealth player = Player(out Text text);
@@ -43,7 +43,7 @@ public class DodgeTests : Scene
 
     //------------------------------------------------------------------------------
     [Fact]
-    public void Job28_ShotsFlyFromTheBoxEdgesAtThePlayerAndHitIt()
+    public void ShotsFlyFromTheBoxEdgesAtThePlayerAndHitIt()
     {
         PlayerHealth player = Player(out Text text);
         Shooter shooter = Make("Shooter").AddComponent<Shooter>();

@@ -5,7 +5,7 @@ using Xunit;
 public class TempleTests : Scene
 {
     [Fact]
-    public void Job26_KeyUsedInProximityOpensThePuzzleAndDissolvesIt()
+    public void KeyUsedInProximityOpensThePuzzleAndDissolvesIt()
     {
         GameObject key = Make("Key");
         Box(key, trigger: true, size: 2);
@@ -36,7 +36,7 @@ public class TempleTests : Scene
     }
 
     [Fact]
-    public void Job27_RevealTriggerStartsItsTargetsDissolve()
+    public void RevealTriggerStartsItsTargetsDissolve()
     {
         GameObject statue = Make("Statue");
         statue.AddComponent<MeshRenderer>();
